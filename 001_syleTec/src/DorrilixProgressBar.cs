@@ -1,0 +1,121 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+
+// Class DorrilixProgressBar
+partial class DorrilixProgressBar : Panel {
+	private int x;
+	private int width;
+	private int limit;
+
+	public System.Windows.Forms.Timer step;
+	public SolidBrush brush;
+
+	public int xPos;
+	public int div;
+
+	public DorrilixProgressBar() {
+		bool blnSucceeded = false;
+		try {
+			x = 0;
+			limit = 0;
+
+			xPos = 4;
+			div = 2;
+
+			step = new System.Windows.Forms.Timer();
+
+			step.Enabled = false;
+
+			// Each tick advances x by xPos, so with the defaults the bar grows 4 pixels every 20
+			// ms.
+			step.Interval = 20;
+
+			step.Tick += new System.EventHandler(this.performStep);
+
+			// Paint
+			this.Paint += new System.Windows.Forms.PaintEventHandler(this.paintProgress);
+
+			blnSucceeded = true;
+		} finally {
+			if (!blnSucceeded) {
+				base.Dispose(true);
+			}
+		}
+	}
+
+
+	// Methods
+	public int reportProgress(int v) {
+		int p, t, rtn, ret, limitP;
+
+		Padding myMargin = this.Padding;
+
+		width = this.Width - myMargin.Left;
+		width -=  myMargin.Right;
+			
+		if (step.Enabled) {
+			step.Stop();
+
+			// A running animation snaps to its target rounded down to a multiple of xPos, e.g.
+			// limit 103 with xPos 4 gives 100.
+			t = (limit / xPos) * xPos;
+
+			x = t;
+			paintProgress(null, null);
+		}
+
+		step.Stop();
+
+		// The percentage is mapped onto the inner width, e.g. width 200 at 50 gives 100.
+		p = (int)((float)(width / (double)100) * (double)v);
+
+		limitP = limit;
+
+		if (limitP != p) {
+			limit = p;
+
+			t  = x;
+
+			// If the target is within one step plus div of x, animation restarts from zero.
+			if ((div + xPos + t) >= p) {
+				rtn = 0;
+			} else {
+				rtn = t;
+			}
+
+			ret = rtn;
+
+			x = ret;
+			step.Start();
+		}
+
+		return x;
+	}
+
+	public void init() {
+		x = -1;
+		paintProgress(null, null);
+
+		x = 0;
+	}
+
+
+	// Methods which are not in the public interface
+	private void performStep(object sender, System.EventArgs e) {
+		int t;
+
+		t = x;
+
+		x = (xPos + t);
+
+		// Stepping stops once the next position would come within div of limit.
+		if ((div + (xPos + t)) < limit) {
+
+			paintProgress(null, null);
+
+		} else {
+			step.Stop();
+		}
+	}
+}
