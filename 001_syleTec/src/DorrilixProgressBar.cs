@@ -118,4 +118,20 @@ partial class DorrilixProgressBar : Panel {
 			step.Stop();
 		}
 	}
+
+	// Called by code with (null, null), the panel is repainted through its Paint event: the
+	// background clears it, then the bar is drawn in ForeColor from the left padding to x, between
+	// the top and bottom padding. With x at -1 nothing is drawn.
+	private void paintProgress(object sender, PaintEventArgs e) {
+		if (e == null) {
+			Invalidate();
+			return;
+		}
+		if (x > 0) {
+			if ((brush == null) || (brush.Color != ForeColor)) {
+				brush = new SolidBrush(ForeColor);
+			}
+			e.Graphics.FillRectangle(brush, Padding.Left, Padding.Top, x, Height - Padding.Top - Padding.Bottom);
+		}
+	}
 }

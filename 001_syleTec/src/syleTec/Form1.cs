@@ -142,6 +142,112 @@ namespace syleTec
             wakeSingleWorker.WorkerReportsProgress = true;
         }
 
+        /// <summary>
+        /// DoWork of the all-disk and the single-disk sleep. The all-disk run gets the index 0 and
+        /// goes up hdCl.diskParamList; a single run gets its disk's menu item, whose index in the
+        /// menu is the disk's index in the list.
+        /// </summary>
+        private void sleepWorker_Sleep(object sender, DoWorkEventArgs e)
+        {
+            e.Result = processDisks((BackgroundWorker)sender, e.Argument, 1, hdCl.sleepDisk);
+        }
+
+        /// <summary>
+        /// DoWork of the all-disk and the single-disk wake. The all-disk run gets the last index
+        /// and goes down to 0.
+        /// </summary>
+        private void wakeWorker_Wake(object sender, DoWorkEventArgs e)
+        {
+            e.Result = processDisks((BackgroundWorker)sender, e.Argument, -1, hdCl.wakeDisk);
+        }
+
+        /// <summary>
+        /// Reports two zero-based steps a disk, 2 * i before and 2 * i + direction after it, so
+        /// that reportProgress reaches 100 with the last disk either way, and one disk 0 then 1.
+        /// The worker thread shows nothing: the disk's item and the errors go back in the result.
+        /// </summary>
+        private Tuple<ToolStripMenuItem, List<error>> processDisks(BackgroundWorker worker, Object argument,
+                                                                 int direction, Func<diskParam, error> action)
+        {
+            List<error> errors = new List<error>();
+            ToolStripMenuItem item = argument as ToolStripMenuItem;
+            if (item != null)
+            {
+                worker.ReportProgress(0);
+                errors.Add(action(hdCl.diskParamList[contextMenuStrip1.Items.IndexOf(item)]));
+                worker.ReportProgress(1);
+            }
+            else
+            {
+                for (int i = (int)argument; i >= 0 && i < diskParamListCount; i += direction)
+                {
+                    worker.ReportProgress(2 * i);
+                    errors.Add(action(hdCl.diskParamList[i]));
+                    worker.ReportProgress(2 * i + direction);
+                }
+            }
+            return Tuple.Create(item, errors);
+        }
+
+        private void sleepWorker_SleepWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // Each slept disk gets a checked item before the separator, in hdCl.diskParamList
+            // order, as updateDisks, btClick and changeGUILock find them.
+            foreach (diskParam dp in hdCl.diskParamList)
+            {
+                ToolStripMenuItem newItem = new ToolStripMenuItem(arrayToStr(dp.drives) + " " + dp.friendlyName);
+                newItem.ToolTipText = dp.devicePath;
+                newItem.Checked = true;
+                contextMenuStrip1.Items.Insert(contextMenuStrip1.Items.IndexOf(toolStripSeparator1), newItem);
+            }
+            workerCompleted(e);
+        }
+
+        private void wakeWorker_WakeWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // Only the separator and Exit stay.
+            while (contextMenuStrip1.Items.Count > 2)
+            {
+                contextMenuStrip1.Items.RemoveAt(0);
+            }
+            workerCompleted(e);
+            // With no disk item left, button1_Click saves the settings and ends.
+            if (exit == true)
+            {
+                button1_Click(null, null);
+            }
+        }
+
+        private void sleepSingleWorker_SleepSingleWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            ((Tuple<ToolStripMenuItem, List<error>>)e.Result).Item1.Checked = true;
+            workerCompleted(e);
+        }
+
+        private void wakeSingleWorker_WakeSingleWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            ((Tuple<ToolStripMenuItem, List<error>>)e.Result).Item1.Checked = false;
+            workerCompleted(e);
+        }
+
+        /// <summary>
+        /// Unlocks the GUI for all disks (-1) or for the single disk's index, lets the balloon go
+        /// and shows the errors of the run.
+        /// </summary>
+        private void workerCompleted(RunWorkerCompletedEventArgs e)
+        {
+            Tuple<ToolStripMenuItem, List<error>> result = (Tuple<ToolStripMenuItem, List<error>>)e.Result;
+            changeGUILock(result.Item1 == null ? -1 : contextMenuStrip1.Items.IndexOf(result.Item1));
+            removeBalloonTip.Start();
+            foreach (error err in result.Item2)
+            {
+                if (!err.errorCode.Equals(0))
+                {
+                    errMsg.showErrorMsg(err);
+                }
+            }
+        }
+
         /* form init */
 
         private void InitializeComponent()
@@ -359,6 +465,12 @@ namespace syleTec
 
         private void Form1_Load(object sender, EventArgs e)
         {
+            // Mono raises Load again each time the handle is recreated (ShowInTaskbar does that),
+            // so the form loads once, as on .NET.
+            if (tableLayoutPanel1.Controls.Contains(panel4))
+            {
+                return;
+            }
 
             button1.Name = "Sleep";
 
@@ -411,15 +523,17 @@ namespace syleTec
             {
                 tableLayoutPanel1.Show();
                 processParameters();
-                this.WindowState = FormWindowState.Minimized;
+                // ShowInTaskbar comes first: Mono hangs recreating a minimized window in Load.
                 this.ShowInTaskbar = false;
+                this.WindowState = FormWindowState.Minimized;
                 Hide();
                 tableLayoutPanel1.Hide();
             }
             else if (sleep)
             {
-                this.WindowState = FormWindowState.Minimized;
+                // ShowInTaskbar comes first: Mono hangs recreating a minimized window in Load.
                 this.ShowInTaskbar = false;
+                this.WindowState = FormWindowState.Minimized;
                 Hide();
                 tableLayoutPanel1.Hide();
                 button1_Click(null, null);
@@ -952,8 +1066,8 @@ namespace syleTec
                 }
             }
             // The click is routed through the menu handler so a row button and a menu item share
-            // one path.
-            contextMenuStrip1.Items[index].PerformClick();
+            // one path. The handler is called itself: Mono's PerformClick raises no ItemClicked.
+            contextMenuStrip1_ItemClicked(contextMenuStrip1, new ToolStripItemClickedEventArgs(contextMenuStrip1.Items[index]));
         }
 
         /// <summary>
@@ -1508,7 +1622,7 @@ namespace syleTec
                 if (panel2 == null && !(contextMenuStrip1.Enabled))
                 {
                     deactivateForm();
-                    ((DorrilixProgressBar)cover.Controls[cover.Controls.IndexOf(panel2)])
+                    ((DorrilixProgressBar)Controls[Controls.IndexOf(panel2)])
                                         .reportProgress(progress);
                 }
             }
@@ -1557,6 +1671,30 @@ namespace syleTec
             if (WindowState == FormWindowState.Maximized)
             {
                 WindowState = FormWindowState.Normal;
+            }
+        }
+
+        private void Form1_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+            {
+                if (mouse_offset == null)
+                {
+                    mouse_offset = (Point*)Marshal.AllocHGlobal(sizeof(Point));
+                }
+                // The offset is taken in screen coordinates, so the drag works alike from the form
+                // and from each control wired to it.
+                Point pointer = ((Control)sender).PointToScreen(e.Location);
+                *mouse_offset = new Point(Location.X - pointer.X, Location.Y - pointer.Y);
+            }
+        }
+
+        private void Form1_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && mouse_offset != null)
+            {
+                Point pointer = ((Control)sender).PointToScreen(e.Location);
+                Location = new Point(pointer.X + mouse_offset->X, pointer.Y + mouse_offset->Y);
             }
         }
 
@@ -1648,7 +1786,7 @@ namespace syleTec
 
             // Dispose
             panel2?.Dispose();
-            ((IDisposable)resources)?.Dispose();
+            (resources as IDisposable)?.Dispose();
 
             foreach (Control c in Controls)
             {
@@ -1840,7 +1978,7 @@ namespace syleTec
             TransparencyKey = Color.Red;
 
             // Dispose
-            ((IDisposable)resources)?.Dispose();
+            (resources as IDisposable)?.Dispose();
 
             tableLayoutPanel1.AutoScroll = false;
             // Callers pass null when they scroll by code, so the bar's current value is used then.
