@@ -14,8 +14,8 @@ namespace syleTec
 {
     static class WindowsDisks
     {
-        public const int ERROR_FILE_NOT_FOUND = 2;
-        public const int ERROR_NOT_READY = 21;
+        private const int ERROR_FILE_NOT_FOUND = 2;
+        private const int ERROR_NOT_READY = 21;
 
         public class Disk
         {
