@@ -52,10 +52,9 @@ namespace syleTec
             return Convert.ToInt32(File.ReadAllLines("disks.txt")[0].Split(' ')[1]);
         }
 
-        public static int setSpindownMinutes(int minutes)
+        public static void setSpindownMinutes(int minutes)
         {
             save(listDisks(), minutes);
-            return 0;
         }
 
         public static int standby(String devicePath)
