@@ -174,6 +174,14 @@ public class Form1Tests : Harness
         Assert.That(state(1), Is.EqualTo("standby online enabled"));
         // The window is loaded once, however often its handle is recreated.
         Assert.That(field<TableLayoutPanel>("tableLayoutPanel1").RowCount, Is.EqualTo(7));
+        // A second run, started from the tray menu while the window is hidden, shows it too.
+        writeBatch("afterSleep.bat", "sleep 1");
+        raise(field<Label>("label4"), "OnClick", EventArgs.Empty);
+        call("contextMenuStrip1_ItemClicked", menu(), new ToolStripItemClickedEventArgs(menu().Items[0]));
+        call("notifyIcon1_MouseDoubleClick", null, null);
+        Assert.That(form.Controls.Contains(field<Control>("panel2")));
+        waitIdle();
+        Assert.That(state(1), Is.EqualTo("active online enabled"));
     }
 
     [Test]

@@ -1619,7 +1619,8 @@ namespace syleTec
                 }
                 this.Refresh();
 
-                if (panel2 == null && !(contextMenuStrip1.Enabled))
+                // activateForm leaves a disposed panel2 after a run: the next run needs a new one.
+                if ((panel2 == null || panel2.IsDisposed) && !(contextMenuStrip1.Enabled))
                 {
                     deactivateForm();
                     ((DorrilixProgressBar)Controls[Controls.IndexOf(panel2)])
