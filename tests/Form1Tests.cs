@@ -267,18 +267,19 @@ public class Form1Tests : Harness
     public void exitWakesTheDisksSavesTheSettingsAndEnds()
     {
         saveSelection(saved(bravo, true, true, true, false));
-        bool exiting = false;
+        bool exiting = false, iconDisposed = false;
         runMain(new String[0], delegate
         {
             if (!exiting && field<Button>("button1").Name == "Wake" && menu().Enabled)
             {
                 exiting = true;
+                field<NotifyIcon>("notifyIcon1").Disposed += delegate { iconDisposed = true; };
                 field<ToolStripMenuItem>("exitToolStripMenuItem1").PerformClick();
             }
             return false;
         });
         Assert.That(state(1), Is.EqualTo("active online enabled"));
-        Assert.That(form.IsDisposed);
+        Assert.That(form.IsDisposed && iconDisposed);
         hdControl hdCl = new hdControl();
         hdCl.getDisks();
         Assert.That(hdCl.diskParamList[1].diskChecked && hdCl.diskParamList[1].offChecked);

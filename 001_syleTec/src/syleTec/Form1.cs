@@ -83,6 +83,9 @@ namespace syleTec
 
             progress = 0;
             InitializeComponent();
+            // Mono's NotifyIcon(IContainer) leaves the icon out of the container; added here, it is
+            // disposed with the form, not by its finalizer after the X connection has closed.
+            components.Add(notifyIcon1);
 
             // Black pixels of the image turn transparent and show the red BackColor.
             // TransparencyKey then cuts red out, which gives the borderless shaped window.
