@@ -74,6 +74,12 @@ public class Form1Tests : Harness
         clickLink(details);
         Assert.That(details.Text, Is.EqualTo("Show Details"));
         Assert.That(cell(9, 1, true).Visible || sleep.Visible, Is.False);
+
+        // A box made without an overlay image is drawn disabled, with no overlay.
+        CheckBox plain = (CheckBox)Activator.CreateInstance(sleep.GetType());
+        plain.GetType().GetProperty("Enabled", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance |
+            System.Reflection.BindingFlags.DeclaredOnly).SetValue(plain, false, null);
+        plain.DrawToBitmap(new Bitmap(plain.Width, plain.Height), new Rectangle(Point.Empty, plain.Size));
     }
 
     [Test]
@@ -96,6 +102,18 @@ public class Form1Tests : Harness
         Assert.That(form.Controls.Contains(field<Control>("panel2")), Is.False);
         Assert.That(field<Button>("button1").Visible);
         Assert.That(dialogs, Is.Empty);
+
+        // The overlay's bar, as wide as Form1 makes it, goes forward in one-percent steps.
+        Control bar = (Control)Activator.CreateInstance(typeof(Form1).Assembly.GetType("DorrilixProgressBar"));
+        bar.Size = new Size(480, 40);
+        int last = 0;
+        for (int percent = 1; percent <= 5; percent++)
+        {
+            int x = (int)bar.GetType().GetMethod("reportProgress").Invoke(bar, new object[] { percent });
+            Assert.That(x, Is.GreaterThan(last));
+            last = x;
+        }
+        bar.Dispose();
     }
 
     [Test]

@@ -77,17 +77,19 @@ partial class DorrilixProgressBar : Panel {
 
 			t  = x;
 
-			// If the target is within one step plus div of x, animation restarts from zero.
+			// If the target is within one step plus div of x, the bar is drawn at the target at
+			// once; a farther one is animated on from x. Both wait for the message loop.
 			if ((div + xPos + t) >= p) {
-				rtn = 0;
+				rtn = p;
+				paintProgress(null, null);
 			} else {
 				rtn = t;
+				step.Start();
 			}
 
 			ret = rtn;
 
 			x = ret;
-			step.Start();
 		}
 
 		return x;

@@ -72,9 +72,9 @@ class dorrilixCheckBox : CheckBox {
 
 	protected override void OnPaint(System.Windows.Forms.PaintEventArgs e) {
 		base.OnPaint(e);
-		if (this.disabled) {
+		if (this.disabled && (this.disImage != null)) {
 			// The overlay is drawn after the base paint so it sits on top, as a 10x10 image one
-			// pixel in from the corner.
+			// pixel in from the corner. A box made without an image draws none.
 			e.Graphics.DrawImage(this.disImage, 1.0f, 1.0f, 10.0f, 10.0f);
 		}
 	}

@@ -63,6 +63,9 @@ namespace syleTec
         [DllImport("user32.dll")]
         private static extern IntPtr GetDC(IntPtr hWnd);
 
+        [DllImport("user32.dll")]
+        private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
         [DllImport("gdi32.dll")]
         private static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
         #endregion
@@ -566,7 +569,9 @@ namespace syleTec
         {
             error pwrSchemeSpindownSetErr = hdCl.pwrSchemeSpindownSet();
             int exitCode = pwrSchemeSpindownSetErr.errorCode;
-            // A code of -1 shows no dialog. Any other code is shown so the user can answer.
+            // A code of -1 shows no dialog. Any other code is shown so the user can answer. An
+            // earlier dialog's answer is cleared first, so it is not taken for this one.
+            errMsg.DialogResult = DialogResult.None;
             if (!exitCode.Equals(-1))
             {
                 errMsg.showErrorMsg(pwrSchemeSpindownSetErr);
@@ -759,8 +764,10 @@ namespace syleTec
             float fontSize = 9F;
             // Fonts use pixel units and the form does not autoscale, so above 96 DPI a smaller
             // pixel size is chosen.
-            if (GetDeviceCaps(GetDC(IntPtr.Zero), LOGPIXELSX) > 96)
+            IntPtr screenDC = GetDC(IntPtr.Zero);
+            if (GetDeviceCaps(screenDC, LOGPIXELSX) > 96)
                 fontSize = 8F;
+            ReleaseDC(IntPtr.Zero, screenDC);
             label1.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
             label1.ForeColor = Color.FromArgb(228, 232, 235);
             label1.AutoSize = false;
@@ -1026,6 +1033,8 @@ namespace syleTec
             setScrollBar();
             vScrollBar1_Scroll(null, null);
             tableLayoutPanel1.Show();
+            ResumeLayout(false);
+            PerformLayout();
         }
 
         private void btClick(Object sender, EventArgs e)
@@ -1827,7 +1836,9 @@ namespace syleTec
             this.DrawToBitmap(shot, rect);
 
             // make it darker
+            Bitmap snapshot = shot;
             shot = darker(shot);
+            snapshot.Dispose();
 
             // make holes
             shot.MakeTransparent(Color.Black);
@@ -1895,6 +1906,8 @@ namespace syleTec
             gr2.DrawImage(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height), 0, 0, bmp.Width, bmp.Height, GraphicsUnit.Pixel, ia);
             gr2.Save();
             gr2.Dispose();
+            p.Dispose();
+            ia.Dispose();
 
             return bmpnew;
         }
