@@ -1,14 +1,14 @@
 # Builds syleTec and Uninstall with xbuild, and syleTec's Windows API stand-in (stubs/winapi.c)
 # with the dllmap that points Mono at it. `make test` also builds and runs the tests.
-SYLETEC = 001_syleTec/bin
+SYLETEC = syleTec/bin
 TESTS = tests/bin
 XBUILD = xbuild /nologo /v:quiet
 # cmd.exe's stand-in is found on the PATH.
 RUN = PATH="$(CURDIR)/stubs:$$PATH"
 
 build:
-	$(XBUILD) 001_syleTec/syleTec.csproj
-	$(XBUILD) 002_Uninstall/Uninstall.csproj
+	$(XBUILD) syleTec/syleTec.csproj
+	$(XBUILD) Uninstall/Uninstall.csproj
 	gcc -shared -fPIC -o $(SYLETEC)/libwinapi.so stubs/winapi.c
 	cp stubs/syleTec.exe.config $(SYLETEC)/
 
@@ -24,6 +24,6 @@ syletec: build
 	cd run && $(RUN) mono ../$(SYLETEC)/syleTec.exe $(ARGS)
 
 uninstall: build
-	mono 002_Uninstall/bin/Uninstall.exe
+	mono Uninstall/bin/Uninstall.exe
 
 .PHONY: build test syletec uninstall
