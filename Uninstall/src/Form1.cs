@@ -13,15 +13,15 @@ namespace Uninstall
 		{
 			// If InitializeComponent throws, the half-built form is disposed before the exception
 			// leaves the constructor.
-			bool flag = false;
+			bool blnSucceeded = false;
 			try
 			{
 				this.InitializeComponent();
-				flag = true;
+				blnSucceeded = true;
 			}
 			finally
 			{
-				if (!flag)
+				if (!blnSucceeded)
 				{
 					base.Dispose(true);
 				}
@@ -30,10 +30,9 @@ namespace Uninstall
 
 		private void DisposeComponents()
 		{
-			Container container = this.components;
-			if (container != null)
+			if (this.components != null)
 			{
-				((IDisposable)container).Dispose();
+				this.components.Dispose();
 			}
 		}
 
