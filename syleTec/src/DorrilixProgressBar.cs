@@ -47,21 +47,17 @@ partial class DorrilixProgressBar : Panel {
 
 	// Methods
 	public int reportProgress(int v) {
-		int p, t, rtn, ret, limitP;
+		int p;
 
-		Padding myMargin = this.Padding;
-
-		width = this.Width - myMargin.Left;
-		width -=  myMargin.Right;
+		width = this.Width - this.Padding.Left;
+		width -=  this.Padding.Right;
 			
 		if (step.Enabled) {
 			step.Stop();
 
 			// A running animation snaps to its target rounded down to a multiple of xPos, e.g.
 			// limit 103 with xPos 4 gives 100.
-			t = (limit / xPos) * xPos;
-
-			x = t;
+			x = (limit / xPos) * xPos;
 			paintProgress(null, null);
 		}
 
@@ -70,26 +66,17 @@ partial class DorrilixProgressBar : Panel {
 		// The percentage is mapped onto the inner width, e.g. width 200 at 50 gives 100.
 		p = (int)((float)(width / (double)100) * (double)v);
 
-		limitP = limit;
-
-		if (limitP != p) {
+		if (limit != p) {
 			limit = p;
-
-			t  = x;
 
 			// If the target is within one step plus div of x, the bar is drawn at the target at
 			// once; a farther one is animated on from x. Both wait for the message loop.
-			if ((div + xPos + t) >= p) {
-				rtn = p;
+			if ((div + xPos + x) >= p) {
+				x = p;
 				paintProgress(null, null);
 			} else {
-				rtn = t;
 				step.Start();
 			}
-
-			ret = rtn;
-
-			x = ret;
 		}
 
 		return x;
@@ -105,14 +92,10 @@ partial class DorrilixProgressBar : Panel {
 
 	// Methods which are not in the public interface
 	private void performStep(object sender, System.EventArgs e) {
-		int t;
-
-		t = x;
-
-		x = (xPos + t);
+		x = (xPos + x);
 
 		// Stepping stops once the next position would come within div of limit.
-		if ((div + (xPos + t)) < limit) {
+		if ((div + x) < limit) {
 
 			paintProgress(null, null);
 

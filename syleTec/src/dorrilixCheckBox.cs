@@ -32,17 +32,14 @@ class dorrilixCheckBox : CheckBox {
 			return (disabled == false);
 		}
 		set {
-			bool switchToDisabled;
-
 			// The colour is saved only while the box is enabled, so disabling it twice never
 			// records disColor as the colour to restore.
 			if (disabled == false) {
 				orgForeColor = ForeColor;
 			}
 
-			switchToDisabled = (value == false);
-			disabled = (switchToDisabled == true);
-			if (switchToDisabled == true) {
+			disabled = (value == false);
+			if (disabled == true) {
 				ForeColor = disColor;
 			} else {
 				ForeColor = orgForeColor;
