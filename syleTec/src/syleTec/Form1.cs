@@ -507,13 +507,9 @@ namespace syleTec
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 0F));
             tableLayoutPanel1.Controls.Add(this.panel4, 0, tableLayoutPanel1.RowCount - 1);
             tableLayoutPanel1.SetColumnSpan(this.panel4, 11);
-            Point tlp;
-            tlp = tableLayoutPanel1.Location;
-            int width = tableLayoutPanel1.Width / 2;
             // This centers the panel. With a 500-pixel form and a 300-pixel panel, X becomes 250 -
             // 150 = 100.
-            Point newPoint = new Point(this.Width / 2 - width, tlp.Y);
-            tableLayoutPanel1.Location = newPoint;
+            tableLayoutPanel1.Location = new Point(this.Width / 2 - tableLayoutPanel1.Width / 2, tableLayoutPanel1.Location.Y);
             tableLayoutPanel1.Height = 125;
             SuspendLayout();
             tableLayoutPanel1.AutoScroll = true;
@@ -568,11 +564,10 @@ namespace syleTec
         private Boolean checkPwrSchemeSpindown()
         {
             error pwrSchemeSpindownSetErr = hdCl.pwrSchemeSpindownSet();
-            int exitCode = pwrSchemeSpindownSetErr.errorCode;
             // A code of -1 shows no dialog. Any other code is shown so the user can answer. An
             // earlier dialog's answer is cleared first, so it is not taken for this one.
             errMsg.DialogResult = DialogResult.None;
-            if (!exitCode.Equals(-1))
+            if (!pwrSchemeSpindownSetErr.errorCode.Equals(-1))
             {
                 errMsg.showErrorMsg(pwrSchemeSpindownSetErr);
             }
@@ -585,8 +580,7 @@ namespace syleTec
             else if (errMsg.DialogResult == DialogResult.Yes)
             {
                 hdCl.pwrSchemeDeactivateSpindown();
-                int ioSuccess = pwrSchemeSpindownSetErr.errorCode;
-                if (!ioSuccess.Equals(0))
+                if (!pwrSchemeSpindownSetErr.errorCode.Equals(0))
                 {
                     errMsg.showErrorMsg(pwrSchemeSpindownSetErr);
                     return false;
@@ -637,13 +631,12 @@ namespace syleTec
 
         private void contextMenuStrip1_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
-            Boolean t = true;
             // Exit and the separator (empty text) are not disk items.
             if ((e.ClickedItem.Text != "Exit") && !(e.ClickedItem.Text).Equals(""))
             {
                 int index = contextMenuStrip1.Items.IndexOf(e.ClickedItem);
                 // A checked disk item is woken. An unchecked one is put to sleep.
-                if (((ToolStripMenuItem)e.ClickedItem).Checked == t)
+                if (((ToolStripMenuItem)e.ClickedItem).Checked)
                 {
                     changeGUILock(index);
                     contextMenuStrip1.Close();
@@ -674,8 +667,6 @@ namespace syleTec
                                  Boolean offChecked, Boolean deactChecked, Boolean sleepChecked, String timerText, UInt32 devInst)
         {
             ResourceManager rm = new ResourceManager("syleTec.res", this.GetType().Assembly);
-            ComponentResourceManager resources =
-                new ComponentResourceManager(typeof(Form1));
             /* Controls */
 
             // Checkboxes
@@ -843,7 +834,7 @@ namespace syleTec
             label7.Enabled = false;
 
             // linkLabel_Details
-            linkLabel_Details.Anchor = ((AnchorStyles)(AnchorStyles.Right));
+            linkLabel_Details.Anchor = AnchorStyles.Right;
             linkLabel_Details.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
             linkLabel_Details.ForeColor = Color.FromArgb(228, 232, 235);
             linkLabel_Details.LinkColor = Color.FromArgb(228, 232, 235);
@@ -979,7 +970,6 @@ namespace syleTec
 
             // ResourceManager has to be disposed here manually
             (rm as IDisposable)?.Dispose();
-            (resources as IDisposable)?.Dispose();
 
             /* set vertical scrollbar */
             //Set the maximum value the scroll bar.	
@@ -1063,9 +1053,8 @@ namespace syleTec
                     // keeping menu order equal to list order with Exit last.
                     if (index == -1)
                     {
-                        ToolStripMenuItem newItem = new ToolStripMenuItem();
-                        devToolStripMenuItem2 = newItem;
-                        newItem.Name = "devToolStripMenuItem2";
+                        devToolStripMenuItem2 = new ToolStripMenuItem();
+                        devToolStripMenuItem2.Name = "devToolStripMenuItem2";
                         devToolStripMenuItem2.Size = new System.Drawing.Size(104, 22);
                         devToolStripMenuItem2.Text = arrayToStr(dp.drives) + " " + dp.friendlyName;
                         devToolStripMenuItem2.ToolTipText = dp.devicePath;
@@ -1222,8 +1211,6 @@ namespace syleTec
               tableLayoutPanel1.GetCellPosition((CheckBox)sender).Row + 1), e);
 
             ResourceManager rm = new ResourceManager("syleTec.res", this.GetType().Assembly);
-            ComponentResourceManager resources =
-                new ComponentResourceManager(typeof(Form1));
             if (tableLayoutPanel1.GetControlFromPosition(9,
                                                     tableLayoutPanel1.GetCellPosition((CheckBox)sender).Row +
                                                     1).Enabled)
@@ -1239,7 +1226,6 @@ namespace syleTec
 
             // ResourceManager has to be disposed here manually
             (rm as IDisposable)?.Dispose();
-            (resources as IDisposable)?.Dispose();
         }
 
         private void checkedChangedMode(Object sender, EventArgs e)
@@ -1319,7 +1305,7 @@ namespace syleTec
                     dp.drives = tableLayoutPanel1.GetControlFromPosition(1, i).Text.Split(';');
                     dp.diskChecked = ((CheckBox)tableLayoutPanel1.GetControlFromPosition(0, i)).Checked;
 
-                    dp.devInst = (uint)Convert.ToInt32(((CheckBox)tableLayoutPanel1.GetControlFromPosition(0, i)).Name);
+                    dp.devInst = (uint)Convert.ToInt32(tableLayoutPanel1.GetControlFromPosition(0, i).Name);
                     int btRow;
                     btRow = i + 1;
                     dp.offChecked = ((CheckBox)tableLayoutPanel1.GetControlFromPosition(3, btRow)).Checked;
@@ -1635,8 +1621,7 @@ namespace syleTec
                 if ((panel2 == null || panel2.IsDisposed) && !(contextMenuStrip1.Enabled))
                 {
                     deactivateForm();
-                    ((DorrilixProgressBar)Controls[Controls.IndexOf(panel2)])
-                                        .reportProgress(progress);
+                    panel2.reportProgress(progress);
                 }
             }
             errMsg.Activate();
@@ -1665,7 +1650,7 @@ namespace syleTec
             errMsg.showErrorMsg(error);
 
             // dispose the error object if it is disposable
-            ((object)error as IDisposable)?.Dispose();
+            (error as IDisposable)?.Dispose();
         }
 
         private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
@@ -1743,8 +1728,7 @@ namespace syleTec
             String result = "";
             for (int i = 0; i < arr.Length; i++)
             {
-                string drive = arr[i];
-                result = result + drive + ";";
+                result = result + arr[i] + ";";
             }
             // The trailing ';' is cut. {"C:","D:"} gives "C:;D:", and an empty array gives an
             // empty string.
@@ -1770,7 +1754,7 @@ namespace syleTec
                 // There are two steps per disk. With 4 disks, step 3 gives 3 / 8 * 100 = 37 after
                 // truncation.
                 progress = (int)(((float)realProgress /
-                                 (float)((diskParamListCount) * 2)) * 100d);
+                                 (diskParamListCount * 2)) * 100d);
             }
             else
             {
@@ -1964,13 +1948,8 @@ namespace syleTec
                 vScrollBar1.SmallChange = 15;
                 vScrollBar1.Value = tableLayoutPanel1.VerticalScroll.Value;
                 vScrollBar1.Height = tableLayoutPanel1.Height;
-                Point lWidth;
-                lWidth = tableLayoutPanel1.Location;
-                Point t2 = tableLayoutPanel1.Location;
-                Size t = tableLayoutPanel1.Size;
-                int x = t2.X - vScrollBar1.Width;
-                Point newPoint = new Point(t.Width + x, lWidth.Y);
-                vScrollBar1.Location = newPoint;
+                vScrollBar1.Location = new Point(tableLayoutPanel1.Location.X + tableLayoutPanel1.Width - vScrollBar1.Width,
+                                                 tableLayoutPanel1.Location.Y);
             }
             else
             {
@@ -2001,15 +1980,13 @@ namespace syleTec
             // Callers pass null when they scroll by code, so the bar's current value is used then.
             if (e != null)
             {
-                Point l = new Point(0, e.NewValue);
                 // AutoScrollPosition is set with a positive offset even though it reads back
                 // negative.
-                tableLayoutPanel1.AutoScrollPosition = l;
+                tableLayoutPanel1.AutoScrollPosition = new Point(0, e.NewValue);
             }
             else
             {
-                Point l = new Point(0, vScrollBar1.Value);
-                tableLayoutPanel1.AutoScrollPosition = l;
+                tableLayoutPanel1.AutoScrollPosition = new Point(0, vScrollBar1.Value);
             }
         }
 
