@@ -670,37 +670,37 @@ namespace syleTec
             /* Controls */
 
             // Checkboxes
-            dorrilixCheckBox checkBox1 = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
+            dorrilixCheckBox chDisk = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
                                                       Color.FromArgb(152, 160, 177));
-            dorrilixCheckBox checkBox2 = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
+            dorrilixCheckBox chSleep = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
                                                       Color.FromArgb(152, 160, 177));
-            dorrilixCheckBox checkBox3 = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
+            dorrilixCheckBox chOff = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
                                                       Color.FromArgb(152, 160, 177));
-            dorrilixCheckBox checkBox4 = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
+            dorrilixCheckBox chDeact = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
                                                       Color.FromArgb(152, 160, 177));
-            dorrilixCheckBox checkBox5 = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
+            dorrilixCheckBox chRollback = new dorrilixCheckBox((Image)rm.GetObject("disabled"),
                                                       Color.FromArgb(152, 160, 177));
 
-            // Label1
-            Label label1 = new Label();
+            // label_DiskName
+            Label label_DiskName = new Label();
 
-            // Label2
-            Label label2 = new Label();
+            // label_Drives
+            Label label_Drives = new Label();
 
-            // Label3
-            Label label3 = new Label();
+            // label_Sleep
+            Label label_Sleep = new Label();
 
-            // Label4
-            Label label4 = new Label();
+            // label_Offline
+            Label label_Offline = new Label();
 
-            // Label5
-            Label label5 = new Label();
+            // label_Deactivate
+            Label label_Deactivate = new Label();
 
-            // Label6
-            Label label6 = new Label();
+            // label_Timeout
+            Label label_Timeout = new Label();
 
-            // Label7
-            Label label7 = new Label();
+            // label_Rollback
+            Label label_Rollback = new Label();
 
             // linkLabel_Details
             LinkLabel linkLabel_Details = new LinkLabel();
@@ -709,49 +709,49 @@ namespace syleTec
             TextBox timerControl = new TextBox();
 
             // Go Button
-            Button button = new Button();
+            Button btGo = new Button();
 
             /* hook up move and down events to former control */
-            label1.MouseMove += new MouseEventHandler(Form1_MouseMove);
-            label1.MouseDown += new MouseEventHandler(Form1_MouseDown);
-            label2.MouseMove += new MouseEventHandler(Form1_MouseMove);
-            label2.MouseDown += new MouseEventHandler(Form1_MouseDown);
-            label3.MouseMove += new MouseEventHandler(Form1_MouseMove);
-            label3.MouseDown += new MouseEventHandler(Form1_MouseDown);
-            label4.MouseMove += new MouseEventHandler(Form1_MouseMove);
-            label4.MouseDown += new MouseEventHandler(Form1_MouseDown);
-            label5.MouseMove += new MouseEventHandler(Form1_MouseMove);
-            label5.MouseDown += new MouseEventHandler(Form1_MouseDown);
-            label6.MouseMove += new MouseEventHandler(Form1_MouseMove);
-            label6.MouseDown += new MouseEventHandler(Form1_MouseDown);
-            label7.MouseMove += new MouseEventHandler(Form1_MouseMove);
-            label7.MouseDown += new MouseEventHandler(Form1_MouseDown);
+            label_DiskName.MouseMove += new MouseEventHandler(Form1_MouseMove);
+            label_DiskName.MouseDown += new MouseEventHandler(Form1_MouseDown);
+            label_Drives.MouseMove += new MouseEventHandler(Form1_MouseMove);
+            label_Drives.MouseDown += new MouseEventHandler(Form1_MouseDown);
+            label_Sleep.MouseMove += new MouseEventHandler(Form1_MouseMove);
+            label_Sleep.MouseDown += new MouseEventHandler(Form1_MouseDown);
+            label_Offline.MouseMove += new MouseEventHandler(Form1_MouseMove);
+            label_Offline.MouseDown += new MouseEventHandler(Form1_MouseDown);
+            label_Deactivate.MouseMove += new MouseEventHandler(Form1_MouseMove);
+            label_Deactivate.MouseDown += new MouseEventHandler(Form1_MouseDown);
+            label_Timeout.MouseMove += new MouseEventHandler(Form1_MouseMove);
+            label_Timeout.MouseDown += new MouseEventHandler(Form1_MouseDown);
+            label_Rollback.MouseMove += new MouseEventHandler(Form1_MouseMove);
+            label_Rollback.MouseDown += new MouseEventHandler(Form1_MouseDown);
 
             // add events
-            checkBox2.CheckedChanged += new EventHandler(checkedChangedMode);
-            checkBox3.CheckedChanged += new EventHandler(checkedChangedMode);
-            checkBox4.CheckedChanged += new EventHandler(checkedChangedMode);
+            chSleep.CheckedChanged += new EventHandler(checkedChangedMode);
+            chOff.CheckedChanged += new EventHandler(checkedChangedMode);
+            chDeact.CheckedChanged += new EventHandler(checkedChangedMode);
 
-            // button
-            button.BackColor = Color.Transparent;
-            button.Anchor = AnchorStyles.Right;
-            button.BackgroundImageLayout = ImageLayout.Center;
-            button.FlatAppearance.BorderColor = Color.FromArgb(64, 64, 64);
-            button.FlatAppearance.BorderSize = 0;
-            button.FlatAppearance.MouseDownBackColor = Color.FromArgb(64, 64, 64);
-            button.FlatAppearance.MouseOverBackColor = Color.FromArgb(64, 64, 64);
-            button.FlatStyle = FlatStyle.Flat;
-            button.Font = new Font("Arial", 6.75F, FontStyle.Bold,
+            // btGo
+            btGo.BackColor = Color.Transparent;
+            btGo.Anchor = AnchorStyles.Right;
+            btGo.BackgroundImageLayout = ImageLayout.Center;
+            btGo.FlatAppearance.BorderColor = Color.FromArgb(64, 64, 64);
+            btGo.FlatAppearance.BorderSize = 0;
+            btGo.FlatAppearance.MouseDownBackColor = Color.FromArgb(64, 64, 64);
+            btGo.FlatAppearance.MouseOverBackColor = Color.FromArgb(64, 64, 64);
+            btGo.FlatStyle = FlatStyle.Flat;
+            btGo.Font = new Font("Arial", 6.75F, FontStyle.Bold,
                                          GraphicsUnit.Point, ((Byte)(0)));
-            button.ForeColor = Color.AliceBlue;
-            button.Image = ((Image)rm.GetObject("go_d"));
-            button.Size = new System.Drawing.Size(34, 16);
-            button.Margin = new Padding(0, 0, 10, 5);
-            button.Click += new EventHandler(this.btClick);
-            button.Name = "Go";
-            button.Enabled = false;
+            btGo.ForeColor = Color.AliceBlue;
+            btGo.Image = ((Image)rm.GetObject("go_d"));
+            btGo.Size = new System.Drawing.Size(34, 16);
+            btGo.Margin = new Padding(0, 0, 10, 5);
+            btGo.Click += new EventHandler(this.btClick);
+            btGo.Name = "Go";
+            btGo.Enabled = false;
 
-            // label1 Diskname device path
+            // label_DiskName, with the device path as its tooltip
             float fontSize = 9F;
             // Fonts use pixel units and the form does not autoscale, so above 96 DPI a smaller
             // pixel size is chosen.
@@ -759,79 +759,79 @@ namespace syleTec
             if (GetDeviceCaps(screenDC, LOGPIXELSX) > 96)
                 fontSize = 8F;
             ReleaseDC(IntPtr.Zero, screenDC);
-            label1.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
-            label1.ForeColor = Color.FromArgb(228, 232, 235);
-            label1.AutoSize = false;
-            label1.Size = new System.Drawing.Size(300, 12);
-            label1.AutoSize = true;
-            label1.AutoEllipsis = true;
-            label1.Anchor = AnchorStyles.Left;
-            label1.Margin = new Padding(0, 0, 0, 0);
-            label1.Text = diskName;
-            label1.Name = label1.Text;
-            label1.TextAlign = ContentAlignment.MiddleLeft;
+            label_DiskName.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
+            label_DiskName.ForeColor = Color.FromArgb(228, 232, 235);
+            label_DiskName.AutoSize = false;
+            label_DiskName.Size = new System.Drawing.Size(300, 12);
+            label_DiskName.AutoSize = true;
+            label_DiskName.AutoEllipsis = true;
+            label_DiskName.Anchor = AnchorStyles.Left;
+            label_DiskName.Margin = new Padding(0, 0, 0, 0);
+            label_DiskName.Text = diskName;
+            label_DiskName.Name = label_DiskName.Text;
+            label_DiskName.TextAlign = ContentAlignment.MiddleLeft;
 
-            // label2 Drive(s)
-            label2.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
-            label2.ForeColor = Color.FromArgb(228, 232, 235);
-            label2.AutoSize = true;
-            label2.MaximumSize = new System.Drawing.Size(65, 12);
-            label2.AutoEllipsis = true;
-            label2.Anchor = AnchorStyles.None;
-            label2.Margin = new Padding(0, 0, 0, 0);
-            label2.Text = drive;
-            label2.Name = drive;
-            label2.TextAlign = ContentAlignment.MiddleLeft;
+            // label_Drives
+            label_Drives.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
+            label_Drives.ForeColor = Color.FromArgb(228, 232, 235);
+            label_Drives.AutoSize = true;
+            label_Drives.MaximumSize = new System.Drawing.Size(65, 12);
+            label_Drives.AutoEllipsis = true;
+            label_Drives.Anchor = AnchorStyles.None;
+            label_Drives.Margin = new Padding(0, 0, 0, 0);
+            label_Drives.Text = drive;
+            label_Drives.Name = drive;
+            label_Drives.TextAlign = ContentAlignment.MiddleLeft;
 
-            // label3 Sleep
-            label3.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
-            label3.ForeColor = Color.FromArgb(228, 232, 235);
-            label3.AutoSize = true;
-            label3.Anchor = AnchorStyles.Right;
-            label3.Margin = new Padding(0, 0, 10, 5);
-            label3.Text = "Sleep";
-            label3.Name = label3.Text;
-            label3.Enabled = false;
+            // label_Sleep
+            label_Sleep.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
+            label_Sleep.ForeColor = Color.FromArgb(228, 232, 235);
+            label_Sleep.AutoSize = true;
+            label_Sleep.Anchor = AnchorStyles.Right;
+            label_Sleep.Margin = new Padding(0, 0, 10, 5);
+            label_Sleep.Text = "Sleep";
+            label_Sleep.Name = label_Sleep.Text;
+            label_Sleep.Enabled = false;
 
-            // label4 Off
-            label4.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
-            label4.ForeColor = Color.FromArgb(228, 232, 235);
-            label4.AutoSize = true;
-            label4.Anchor = AnchorStyles.None;
-            label4.Margin = new Padding(0, 0, 10, 5);
-            label4.Text = "Offline";
-            label4.Name = "Take volume(s) offline";
-            label4.Enabled = false;
+            // label_Offline
+            label_Offline.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
+            label_Offline.ForeColor = Color.FromArgb(228, 232, 235);
+            label_Offline.AutoSize = true;
+            label_Offline.Anchor = AnchorStyles.None;
+            label_Offline.Margin = new Padding(0, 0, 10, 5);
+            label_Offline.Text = "Offline";
+            label_Offline.Name = "Take volume(s) offline";
+            label_Offline.Enabled = false;
 
-            // label5 Deact
-            label5.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
-            label5.ForeColor = Color.FromArgb(228, 232, 235);
-            label5.AutoSize = true;
-            label5.Anchor = AnchorStyles.None;
-            label5.Margin = new Padding(0, 0, 10, 5);
-            label5.Text = "Deactivate";
-            label5.Name = label5.Text;
-            label5.Enabled = false;
+            // label_Deactivate
+            label_Deactivate.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
+            label_Deactivate.ForeColor = Color.FromArgb(228, 232, 235);
+            label_Deactivate.AutoSize = true;
+            label_Deactivate.Anchor = AnchorStyles.None;
+            label_Deactivate.Margin = new Padding(0, 0, 10, 5);
+            label_Deactivate.Text = "Deactivate";
+            label_Deactivate.Name = label_Deactivate.Text;
+            label_Deactivate.Enabled = false;
 
-            // label6 Timer
-            label6.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
-            label6.ForeColor = Color.FromArgb(228, 232, 235);
-            label6.AutoSize = true;
-            label6.Anchor = AnchorStyles.None;
-            label6.Margin = new Padding(0, 0, 0, 5);
-            label6.Text = "Timeout:";
-            label6.Name = label6.Text;
-            label6.Enabled = false;
+            // label_Timeout
+            label_Timeout.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
+            label_Timeout.ForeColor = Color.FromArgb(228, 232, 235);
+            label_Timeout.AutoSize = true;
+            label_Timeout.Anchor = AnchorStyles.None;
+            label_Timeout.Margin = new Padding(0, 0, 0, 5);
+            label_Timeout.Text = "Timeout:";
+            label_Timeout.Name = label_Timeout.Text;
+            label_Timeout.Enabled = false;
 
-            // label7 Rollback Timer
-            label7.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
-            label7.ForeColor = Color.FromArgb(228, 232, 235);
-            label7.AutoSize = true;
-            label7.Anchor = AnchorStyles.Left;
-            label7.Margin = new Padding(0, 0, 0, 5);
-            label7.Text = "Rolbback Timeout";
-            label7.Name = label7.Text;
-            label7.Enabled = false;
+            // label_Rollback
+            label_Rollback.Font = new Font("Microsoft Sans Serif", fontSize, FontStyle.Bold, GraphicsUnit.Pixel, ((Byte)(0)));
+            label_Rollback.ForeColor = Color.FromArgb(228, 232, 235);
+            label_Rollback.AutoSize = true;
+            label_Rollback.Anchor = AnchorStyles.Left;
+            label_Rollback.Margin = new Padding(0, 0, 0, 5);
+            label_Rollback.Text = "Rolbback Timeout";
+            label_Rollback.Name = label_Rollback.Text;
+            label_Rollback.Enabled = false;
 
             // linkLabel_Details
             linkLabel_Details.Anchor = AnchorStyles.Right;
@@ -851,49 +851,49 @@ namespace syleTec
                   new LinkLabelLinkClickedEventHandler(linkLabel_LinkClicked);
 
             // Checkbox style
-            checkBox1.FlatStyle = FlatStyle.Flat;
-            checkBox1.ForeColor = Color.FromArgb(44, 115, 142);
-            checkBox1.Size = new System.Drawing.Size(12, 12);
-            checkBox1.CheckAlign = ContentAlignment.MiddleCenter;
-            checkBox1.Anchor = AnchorStyles.None;
-            checkBox1.Margin = new Padding(0, 0, 0, 0);
-            checkBox1.UseVisualStyleBackColor = false;
+            chDisk.FlatStyle = FlatStyle.Flat;
+            chDisk.ForeColor = Color.FromArgb(44, 115, 142);
+            chDisk.Size = new System.Drawing.Size(12, 12);
+            chDisk.CheckAlign = ContentAlignment.MiddleCenter;
+            chDisk.Anchor = AnchorStyles.None;
+            chDisk.Margin = new Padding(0, 0, 0, 0);
+            chDisk.UseVisualStyleBackColor = false;
 
-            checkBox2.FlatStyle = FlatStyle.Flat;
-            checkBox2.ForeColor = Color.FromArgb(44, 115, 142);
-            checkBox2.Size = new System.Drawing.Size(12, 12);
-            checkBox2.CheckAlign = ContentAlignment.MiddleCenter;
-            checkBox2.Anchor = AnchorStyles.None;
-            checkBox2.Margin = new Padding(0, 0, 0, 5);
-            checkBox2.UseVisualStyleBackColor = false;
-            checkBox2.Enabled = false;
+            chSleep.FlatStyle = FlatStyle.Flat;
+            chSleep.ForeColor = Color.FromArgb(44, 115, 142);
+            chSleep.Size = new System.Drawing.Size(12, 12);
+            chSleep.CheckAlign = ContentAlignment.MiddleCenter;
+            chSleep.Anchor = AnchorStyles.None;
+            chSleep.Margin = new Padding(0, 0, 0, 5);
+            chSleep.UseVisualStyleBackColor = false;
+            chSleep.Enabled = false;
 
-            checkBox3.FlatStyle = FlatStyle.Flat;
-            checkBox3.ForeColor = Color.FromArgb(44, 115, 142);
-            checkBox3.Size = new System.Drawing.Size(12, 12);
-            checkBox3.CheckAlign = ContentAlignment.MiddleCenter;
-            checkBox3.Anchor = AnchorStyles.None;
-            checkBox3.Margin = new Padding(0, 0, 0, 5);
-            checkBox3.UseVisualStyleBackColor = false;
-            checkBox3.Enabled = false;
+            chOff.FlatStyle = FlatStyle.Flat;
+            chOff.ForeColor = Color.FromArgb(44, 115, 142);
+            chOff.Size = new System.Drawing.Size(12, 12);
+            chOff.CheckAlign = ContentAlignment.MiddleCenter;
+            chOff.Anchor = AnchorStyles.None;
+            chOff.Margin = new Padding(0, 0, 0, 5);
+            chOff.UseVisualStyleBackColor = false;
+            chOff.Enabled = false;
 
-            checkBox4.FlatStyle = FlatStyle.Flat;
-            checkBox4.ForeColor = Color.FromArgb(44, 115, 142);
-            checkBox4.Size = new System.Drawing.Size(12, 12);
-            checkBox4.CheckAlign = ContentAlignment.MiddleCenter;
-            checkBox4.Anchor = AnchorStyles.None;
-            checkBox4.Margin = new Padding(0, 0, 0, 5);
-            checkBox4.UseVisualStyleBackColor = false;
-            checkBox4.Enabled = false;
+            chDeact.FlatStyle = FlatStyle.Flat;
+            chDeact.ForeColor = Color.FromArgb(44, 115, 142);
+            chDeact.Size = new System.Drawing.Size(12, 12);
+            chDeact.CheckAlign = ContentAlignment.MiddleCenter;
+            chDeact.Anchor = AnchorStyles.None;
+            chDeact.Margin = new Padding(0, 0, 0, 5);
+            chDeact.UseVisualStyleBackColor = false;
+            chDeact.Enabled = false;
 
-            checkBox5.FlatStyle = FlatStyle.Flat;
-            checkBox5.ForeColor = Color.FromArgb(44, 115, 142);
-            checkBox5.Size = new System.Drawing.Size(12, 12);
-            checkBox5.CheckAlign = ContentAlignment.MiddleRight;
-            checkBox5.Anchor = AnchorStyles.Left;
-            checkBox5.Margin = new Padding(0, 0, 0, 5);
-            checkBox5.UseVisualStyleBackColor = false;
-            checkBox5.Enabled = false;
+            chRollback.FlatStyle = FlatStyle.Flat;
+            chRollback.ForeColor = Color.FromArgb(44, 115, 142);
+            chRollback.Size = new System.Drawing.Size(12, 12);
+            chRollback.CheckAlign = ContentAlignment.MiddleRight;
+            chRollback.Anchor = AnchorStyles.Left;
+            chRollback.Margin = new Padding(0, 0, 0, 5);
+            chRollback.UseVisualStyleBackColor = false;
+            chRollback.Enabled = false;
 
             // Textbox style
             timerControl.BackColor = Color.FromArgb(75, 116, 146);
@@ -908,65 +908,65 @@ namespace syleTec
             // fill TableLayersPanel
             tableLayoutPanel1.RowCount = tableLayoutPanel1.RowCount + 1;
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
-            tableLayoutPanel1.Controls.Add(checkBox1, 0, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(label2, 1, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(label1, 2, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(chDisk, 0, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(label_Drives, 1, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(label_DiskName, 2, tableLayoutPanel1.RowCount - 1);
             tableLayoutPanel1.Controls.Add(linkLabel_Details, 3, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.SetColumnSpan(label1, 7);
+            tableLayoutPanel1.SetColumnSpan(label_DiskName, 7);
 
             tableLayoutPanel1.RowCount = tableLayoutPanel1.RowCount + 1;
             // The details row starts at height 0, so it stays collapsed until
             // linkLabel_LinkClicked grows it.
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 0F));
-            tableLayoutPanel1.Controls.Add(checkBox2, 1, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(label3, 2, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(checkBox3, 3, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(label4, 4, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(checkBox4, 5, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(label5, 6, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(checkBox5, 7, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(label7, 8, tableLayoutPanel1.RowCount - 1);
-            tableLayoutPanel1.Controls.Add(button, 9, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(chSleep, 1, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(label_Sleep, 2, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(chOff, 3, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(label_Offline, 4, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(chDeact, 5, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(label_Deactivate, 6, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(chRollback, 7, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(label_Rollback, 8, tableLayoutPanel1.RowCount - 1);
+            tableLayoutPanel1.Controls.Add(btGo, 9, tableLayoutPanel1.RowCount - 1);
 
             timerControl.Visible = false;
-            button.Visible = false;
-            label3.Visible = false;
-            label4.Visible = false;
-            label5.Visible = false;
-            label6.Visible = false;
+            btGo.Visible = false;
+            label_Sleep.Visible = false;
+            label_Offline.Visible = false;
+            label_Deactivate.Visible = false;
+            label_Timeout.Visible = false;
 
-            checkBox2.Visible = false;
-            checkBox3.Visible = false;
-            checkBox4.Visible = false;
-            label7.Visible = false;
-            checkBox5.Visible = false;
+            chSleep.Visible = false;
+            chOff.Visible = false;
+            chDeact.Visible = false;
+            label_Rollback.Visible = false;
+            chRollback.Visible = false;
 
             /* Fill Control properties */
-            checkBox1.CheckedChanged += new EventHandler(checkedChangedDisk);
-            checkBox1.Checked = diskChecked;
+            chDisk.CheckedChanged += new EventHandler(checkedChangedDisk);
+            chDisk.Checked = diskChecked;
             // The device instance number is kept as decimal text in the checkbox Name; updateDisks
             // parses it back.
-            checkBox1.Name = devInst+"";
-            checkBox2.Checked = sleepChecked;
+            chDisk.Name = devInst+"";
+            chSleep.Checked = sleepChecked;
 
             timerControl.Text = timerText;
-            checkBox3.Name = checkBox3.Text;
-            checkBox3.Checked = offChecked;
-            checkBox4.Name = checkBox4.Text;
-            checkBox4.Checked = deactChecked;
+            chOff.Name = chOff.Text;
+            chOff.Checked = offChecked;
+            chDeact.Name = chDeact.Text;
+            chDeact.Checked = deactChecked;
 
-            toolTip1.SetToolTip(checkBox1, "Selects the hard disk for sleep action when checked");
+            toolTip1.SetToolTip(chDisk, "Selects the hard disk for sleep action when checked");
             // The device path in this tooltip is the key used to match a row to a diskParam and to
             // its context-menu item.
-            toolTip1.SetToolTip(label1, devicePath);
-            toolTip1.SetToolTip(label2, devicePath);
-            toolTip1.SetToolTip(label3, "Activates sleep mode during sleep action when checked");
-            toolTip1.SetToolTip(checkBox2, "Activates sleep mode during sleep action when checked");
-            toolTip1.SetToolTip(checkBox3, "Takes volume(s) offline during sleep action when checked");
-            toolTip1.SetToolTip(label4, "Takes volume(s) offline during sleep action when checked");
-            toolTip1.SetToolTip(checkBox4, "Deactivates the hard disk during sleep action when checked (may cause the hard disk to be woken up again - see Help for more information)");
-            toolTip1.SetToolTip(label5, "Deactivates the hard disk during sleep action when checked (may cause the hard disk to be woken up again - see Help for more information)");
-            toolTip1.SetToolTip(button, "Sends given hard disk to sleep or wakes it up by respecting selected settings (resets settings when waking up disks)");
+            toolTip1.SetToolTip(label_DiskName, devicePath);
+            toolTip1.SetToolTip(label_Drives, devicePath);
+            toolTip1.SetToolTip(label_Sleep, "Activates sleep mode during sleep action when checked");
+            toolTip1.SetToolTip(chSleep, "Activates sleep mode during sleep action when checked");
+            toolTip1.SetToolTip(chOff, "Takes volume(s) offline during sleep action when checked");
+            toolTip1.SetToolTip(label_Offline, "Takes volume(s) offline during sleep action when checked");
+            toolTip1.SetToolTip(chDeact, "Deactivates the hard disk during sleep action when checked (may cause the hard disk to be woken up again - see Help for more information)");
+            toolTip1.SetToolTip(label_Deactivate, "Deactivates the hard disk during sleep action when checked (may cause the hard disk to be woken up again - see Help for more information)");
+            toolTip1.SetToolTip(btGo, "Sends given hard disk to sleep or wakes it up by respecting selected settings (resets settings when waking up disks)");
 
             // ResourceManager has to be disposed here manually
             (rm as IDisposable)?.Dispose();
