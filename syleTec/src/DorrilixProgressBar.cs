@@ -11,7 +11,7 @@ partial class DorrilixProgressBar : Panel {
 	public System.Windows.Forms.Timer step;
 	public SolidBrush brush;
 
-	public int xPos;
+	public int xStep;
 	public int div;
 
 	public DorrilixProgressBar() {
@@ -20,14 +20,14 @@ partial class DorrilixProgressBar : Panel {
 			x = 0;
 			limit = 0;
 
-			xPos = 4;
+			xStep = 4;
 			div = 2;
 
 			step = new System.Windows.Forms.Timer();
 
 			step.Enabled = false;
 
-			// Each tick advances x by xPos, so with the defaults the bar grows 4 pixels every 20
+			// Each tick advances x by xStep, so with the defaults the bar grows 4 pixels every 20
 			// ms.
 			step.Interval = 20;
 
@@ -55,9 +55,9 @@ partial class DorrilixProgressBar : Panel {
 		if (step.Enabled) {
 			step.Stop();
 
-			// A running animation snaps to its target rounded down to a multiple of xPos, e.g.
-			// limit 103 with xPos 4 gives 100.
-			x = (limit / xPos) * xPos;
+			// A running animation snaps to its target rounded down to a multiple of xStep, e.g.
+			// limit 103 with xStep 4 gives 100.
+			x = (limit / xStep) * xStep;
 			paintProgress(null, null);
 		}
 
@@ -71,7 +71,7 @@ partial class DorrilixProgressBar : Panel {
 
 			// If the target is within one step plus div of x, the bar is drawn at the target at
 			// once; a farther one is animated on from x. Both wait for the message loop.
-			if ((div + xPos + x) >= p) {
+			if ((div + xStep + x) >= p) {
 				x = p;
 				paintProgress(null, null);
 			} else {
@@ -92,7 +92,7 @@ partial class DorrilixProgressBar : Panel {
 
 	// Methods which are not in the public interface
 	private void performStep(object sender, System.EventArgs e) {
-		x = (xPos + x);
+		x = (xStep + x);
 
 		// Stepping stops once the next position would come within div of limit.
 		if ((div + x) < limit) {
