@@ -456,7 +456,7 @@ public class Form1Tests : Harness
         return null;
     }
 
-    // Mono does not place the link (JOBS.md), so its LinkClicked is raised here.
+    // Mono does not place the link (README, "Known under Mono"), so its LinkClicked is raised here.
     private void clickLink(LinkLabel link)
     {
         typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
